@@ -28,7 +28,7 @@ public class GameTests
 
     static void climb()
     {
-        while (!gun.sight.activeSelf)
+        for (int i = 0; i < 600 && !gun.sight.activeSelf; i++)
         {
             Engine.Frame();
         }
@@ -43,7 +43,8 @@ public class GameTests
 
     static int tapAt(double angle)
     {
-        for (var last = sight; !(sight > last && sight < 90 && last + 1.25 < angle && sight + 1.25 >= angle); )
+        var last = sight;
+        for (int i = 0; i < 600 && !(sight > last && sight < 90 && last + 1.25 < angle && sight + 1.25 >= angle); i++)
         {
             last = sight;
             Engine.Frame();
@@ -69,6 +70,7 @@ public class GameTests
     public void titleScreenAndFirstStairs()
     {
         MainScene.start();
+        Engine.Frame();
         Assert.Equal(60, Application.targetFrameRate);
         Assert.Equal(new[] { "Tap to play" }, texts);
         Assert.True(ui.pressPlayBTN.activeSelf && ui.score.text == "0");
@@ -78,7 +80,7 @@ public class GameTests
         for (int i = 0; i < 13; i++)
         {
             var stair = game.allstairs[i];
-            Assert.True(stair.isRightDirectionStair == (i % 2 == 1) && stair.transform.localScale.x == (i % 2 == 1 ? -1 : 1));
+            Assert.True(stair.isRightDirectionStair == (i % 2 == 1) && stair.lastStep.transform.position.x > 0 == (i % 2 == 1));
             Assert.InRange(stair.steps.Count, 2, 7);
             Assert.Single(sprites, r => r.sortingOrder == -i && r.color.Equals(game.colorsToCycle[i % 5]) && standsOn(stair.lastStep.sceneryObjectPoint, r.transform));
             Assert.Equal(i == 0 ? -4 : game.allstairs[i - 1].lastStep.topRight.position.y, stair.transform.position.y, 0.01);
