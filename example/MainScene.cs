@@ -31,7 +31,7 @@ public static class MainScene
         box(node("Body", enemy.transform, 0, 0.275f, "Enemy"), 0.3f, 0.55f).isTrigger = true;
         box(node("Head", enemy.transform, 0, 0.775f, "Headshot"), 0.35f, 0.45f).isTrigger = true;
 
-        var camera = node("Main Camera", null, 0, -2).AddComponent<CameraController>();
+        var camera = node("Main Camera", null).AddComponent<CameraController>();
         camera.transform.position = new Vector3(0, -2, -10);
         (camera.target, camera.speed, camera.yOffset) = (player.transform, 3, 2);
         box(node("Bounds", camera.transform, -5.5f, 0, "Bounds"), 1, 10).isTrigger = true;
