@@ -58,16 +58,16 @@ public static class MainScene
 
         var stair = node("Stair", prefabs.transform).AddComponent<Stair>();
         stair.stairBack = node("Back", stair.transform).AddComponent<SpriteRenderer>();
-        var step = node("Step", stair.transform, 0, 0, "Step").AddComponent<Step>();
-        box(step.gameObject, 0.4f, 0.8f).offset = new Vector2(-1.3f, 0.4f);
-        step.stepSprites.Add(node("Sprite", step.transform, -1.3f, 0.4f).AddComponent<SpriteRenderer>());
+        var step = node("Step", stair.transform, -1.1f, 0, "Step").AddComponent<Step>();
+        box(step.gameObject, 0.4f, 0.8f).offset = new Vector2(-0.2f, 0.4f);
+        step.stepSprites.Add(node("Sprite", step.transform, -0.2f, 0.4f).AddComponent<SpriteRenderer>());
         step.topLeft = node("Top Left", step.transform, -0.4f, 0.8f).transform;
-        step.topRight = node("Top Right", step.transform, -1.1f, 0.8f).transform;
-        step.bottomRight = node("Bottom Right", step.transform, -1.1f, 0).transform;
-        step.topMiddle = node("Top Middle", step.transform, -1.3f, 0.8f).transform;
-        step.standingPoint = node("Standing Point", step.transform, -1.3f, 0.8f).transform;
-        step.sceneryObjectPoint = node("Scenery Point", step.transform, -1.45f, 0.8f).transform;
-        step.enemyStandingPoint = node("Enemy Standing Point", step.transform, -1.25f, 0.8f).transform;
+        step.topRight = node("Top Right", step.transform, 0, 0.8f).transform;
+        step.bottomRight = node("Bottom Right", step.transform).transform;
+        step.topMiddle = node("Top Middle", step.transform, -0.2f, 0.8f).transform;
+        step.standingPoint = node("Standing Point", step.transform, -0.2f, 0.8f).transform;
+        step.sceneryObjectPoint = node("Scenery Point", step.transform, -0.35f, 0.8f).transform;
+        step.enemyStandingPoint = node("Enemy Standing Point", step.transform, -0.15f, 0.8f).transform;
         stair.baseStep = step;
         stair.sceneryPrefabs = new[] { scenery(prefabs, "Plant"), scenery(prefabs, "Lamp") };
 

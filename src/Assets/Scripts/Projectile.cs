@@ -29,7 +29,7 @@ public class Projectile : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D coll)
     {
-        if (coll.gameObject.tag == "Step")
+        if (isPlayerProjectile && coll.gameObject.tag == "Step")
         {
             GameManager.instance.lost();
             Destroy(gameObject);
@@ -38,7 +38,7 @@ public class Projectile : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if(other.tag.Equals("Bounds"))
+        if(isPlayerProjectile && other.tag.Equals("Bounds"))
         {
             GameManager.instance.lost();
             Destroy(this.gameObject);
