@@ -17,7 +17,7 @@ public class Enemy : Character
     {
         //Aim before firing
         Quaternion look = Quaternion.LookRotation((GameManager.instance.player.transform.position - weaponMngr.transform.position), weaponMngr.transform.TransformDirection(Vector3.up));
-        if (GameManager.instance.isCurrentlyRightOrLeft())
+        if (GameManager.instance.isCurrentStairRightDirection())
         {
             weaponMngr.transform.localScale = new Vector3(-1, 1, 1);
         }

@@ -200,7 +200,7 @@ public class GameManager : MonoBehaviour
         playerClimbStair();
     }
 
-    public bool isCurrentlyRightOrLeft()
+    public bool isCurrentStairRightDirection()
     {
         return allstairs[currentPlayerStair].isRightDirectionStair;
     }

@@ -42,7 +42,7 @@ public class WeaponManager : MonoBehaviour
         weaponRB.isKinematic = false;
         weaponRB.simulated = true;
 
-        if (GameManager.instance.isCurrentlyRightOrLeft())
+        if (GameManager.instance.isCurrentStairRightDirection())
         {
             weaponRB.AddTorque(-3);
             weaponRB.AddForce(new Vector2(10, -6), ForceMode2D.Impulse);
