@@ -13,7 +13,7 @@ public static class MainScene
 
     public static void frames(float seconds)
     {
-        for (int i = 0; i < System.Math.Round(seconds * 60); i++)
+        for (int i = 0; i < System.Math.Round(seconds / Time.deltaTime); i++)
         {
             Engine.Frame();
         }

@@ -109,7 +109,7 @@ public class GameTests
         Assert.InRange(angles[top], 60, 61);
         Assert.True(angles[top + 2] < angles[top]);
         var bottom = angles.IndexOf(0, top);
-        Assert.Equal(game.player.aimSpeed / 60, angles[bottom + 1], 0.01);
+        Assert.Equal(game.player.aimSpeed * Time.deltaTime, angles[bottom + 1], 0.01);
     }
 
     [Fact]
